@@ -35,7 +35,8 @@ namespace CodeMeterActivation
 			Valid = 0,          //valid license activated
 			Broken = 1,         //broken license activated
 			NotActivated = 2,   //License to activate
-			Undefined           //undefined activation state
+			Undefined,          //undefined activation state
+			NotExisting         //no container with this serial
 		};
 
 		#endregion
@@ -328,7 +329,7 @@ namespace CodeMeterActivation
 				return status;
 			}
 
-			return CmActLicenseStatus.Undefined;
+			return CmActLicenseStatus.NotExisting;
 		}
 
 
