@@ -1,11 +1,14 @@
 using System;
+using System.IO;
 using System.Windows.Forms;
+using CodeMeterActivation;
 using Xunit;
 
 namespace SoftwareActivation.Tests
 {
     /// <summary>
-    /// The wizard as Program starts it: needs a display.
+    /// The wizard as Program starts it: needs a display, and the activation server stand-in for
+    /// the internet activation.
     /// </summary>
     public class WizardTests : IDisposable
     {
@@ -44,6 +47,34 @@ namespace SoftwareActivation.Tests
             Assert.False(frmFrame.FileBasedActivation.Visible);
             Assert.True(frmFrame.Advertisement.Visible);
             Assert.Equal(NorneroStrings.ButtonClose, frmFrame.Advertisement.btnCancel.Text);
+        }
+
+        [Fact]
+        public void InternetActivationSpreadsThePastedTicketAndEndsRefused()
+        {
+            // Application.ExecutablePath is the test host here, so the file-based container is
+            // registered beforehand from the LIF file beside the tests.
+            Assert.True(Activation.RegisterCmActContainer(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Nornero_Group.wbb")));
+            Click(frmFrame.Welcome.btnNext);
+            Click(frmFrame.ChooseActivationMethod.btnNext);
+            frmInternetActivation page = frmFrame.InternetActivation;
+
+            page.edTicket1.Text = "AAAAA-BBBBB-CCCCC-DDDDD-EEEEE";
+            Assert.Equal(new[] { "AAAAA", "BBBBB", "CCCCC", "DDDDD", "EEEEE" },
+                new[] { page.edTicket1.Text, page.edTicket2.Text, page.edTicket3.Text, page.edTicket4.Text, page.edTicket5.Text });
+
+            Click(page.btnNext);
+            Assert.True(frmFrame.Activating.Visible);
+            Assert.EndsWith(NorneroStrings.InternetActivatingFailed + "\n", frmFrame.Activating.edOutline.Text);
+            Assert.True(frmFrame.Activating.btnBack.Enabled);
+        }
+
+        [Fact]
+        public void InternetActivationMessageCarriesTheServersRefusal()
+        {
+            string message;
+            Assert.False(NorneroTests.CreateNornero().DoInternetActivation("AAAAA-BBBBB", "en", out message));
+            Assert.Contains("AAAAA-BBBBB", message);
         }
     }
 }
