@@ -106,8 +106,9 @@ namespace CodeMeter
 		}
 
 		/// <summary>
-		/// Registers a container from a LIF file's text: lines "FirmCode=..." and
-		/// "ProductId=major[-minor]". Removes it again with cmactSetSecurity.
+		/// cmactContainerRegister: adds a container from a LIF file's text, lines "FirmCode=..." and
+		/// "ProductId=major[-minor]", flagged protected (not activated). Every other option here,
+		/// cmactApplyActivationCode among them, is refused.
 		/// </summary>
 		public bool CmActLicenseControl(HCMSysEntry h, CmActLicenseControlOption option, byte[] data)
 		{
