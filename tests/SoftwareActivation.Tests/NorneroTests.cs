@@ -17,12 +17,17 @@ namespace SoftwareActivation.Tests
         internal const uint FirmCode = 5000166;
         static readonly string[] ContainerIds = { "0001", "0003-10", "0003-30" };
 
+        /// <summary>A LIF file shipped beside the tests.</summary>
+        internal static string LifFile(string name)
+        {
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, name);
+        }
+
         /// <summary>Nornero with the arguments frmFrame gives it, LIF files taken from beside the tests.</summary>
         internal static Nornero CreateNornero(string lifFileBased = "Nornero_Group.wbb")
         {
-            string folder = AppDomain.CurrentDomain.BaseDirectory;
-            return new Nornero(FirmCode, "0001", Path.Combine(folder, lifFileBased),
-                "0003-10", Path.Combine(folder, "Widos-10.wbb"), "0003-30", Path.Combine(folder, "Widos-30.wbb"),
+            return new Nornero(FirmCode, "0001", LifFile(lifFileBased),
+                "0003-10", LifFile("Widos-10.wbb"), "0003-30", LifFile("Widos-30.wbb"),
                 ConfigurationManager.AppSettings["UrlGetLicenses"], ConfigurationManager.AppSettings["UrlSendReceipt"]);
         }
 
@@ -90,9 +95,8 @@ namespace SoftwareActivation.Tests
             Exception missing = Assert.Throws<Exception>(() => CreateNornero("missing.wbb").GetNorneroCmActLicenseForFileBasedActivation());
             Assert.StartsWith("Registration of License Information File failed", missing.Message);
 
-            string lif = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Nornero_Group.wbb");
-            Assert.True(Activation.RegisterCmActContainer(lif));
-            Assert.True(Activation.RegisterCmActContainer(lif));
+            Assert.True(Activation.RegisterCmActContainer(LifFile("Nornero_Group.wbb")));
+            Assert.True(Activation.RegisterCmActContainer(LifFile("Nornero_Group.wbb")));
             Exception tooMany = Assert.Throws<Exception>(() => CreateNornero().GetNorneroCmActLicenseForFileBasedActivation());
             Assert.StartsWith("Too many fitting CmActLicense found", tooMany.Message);
         }

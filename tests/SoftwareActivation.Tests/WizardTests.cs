@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Windows.Forms;
 using CodeMeterActivation;
 using Xunit;
@@ -54,7 +53,7 @@ namespace SoftwareActivation.Tests
         {
             // Application.ExecutablePath is the test host here, so the file-based container is
             // registered beforehand from the LIF file beside the tests.
-            Assert.True(Activation.RegisterCmActContainer(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Nornero_Group.wbb")));
+            Assert.True(Activation.RegisterCmActContainer(NorneroTests.LifFile("Nornero_Group.wbb")));
             Click(frmFrame.Welcome.btnNext);
             Click(frmFrame.ChooseActivationMethod.btnNext);
             frmInternetActivation page = frmFrame.InternetActivation;
