@@ -16,9 +16,11 @@ namespace SoftwareActivation
             {
                 System.Net.HttpWebRequest Webrequest = (System.Net.HttpWebRequest)System.Net.HttpWebRequest.Create(Url);
                 Webrequest.Timeout = TimeOut;
-                System.Net.HttpWebResponse WebResponse = (System.Net.HttpWebResponse)Webrequest.GetResponse();
-                System.IO.Stream Answer = WebResponse.GetResponseStream();
-                Answer.Read(buffer, 0, buffer.Length);                
+                using (System.Net.HttpWebResponse WebResponse = (System.Net.HttpWebResponse)Webrequest.GetResponse())
+                using (System.IO.Stream Answer = WebResponse.GetResponseStream())
+                {
+                    Answer.Read(buffer, 0, buffer.Length);
+                }
             }
             catch
             {

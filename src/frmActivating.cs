@@ -133,9 +133,12 @@ namespace SoftwareActivation
             }
             catch (Exception ex1)
             {
-                // After an exception, execution falls through to the code below, so Back ends up
-                // disabled just as after success.
+                // An exception is a failure too: its message is shown and all buttons are
+                // re-enabled, including Back, so the user can go back and retry.
                 MessageBox.Show(ex1.Message);
+                this.EnableAllButtons(true);
+                this.Cursor = originalCursor;
+                return;
             }
 
             this.EnableAllButtons(true);

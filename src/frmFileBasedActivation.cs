@@ -36,7 +36,14 @@ namespace SoftwareActivation
 
 		private void btnLicenseRequest_Click(object sender, EventArgs e)
 		{
-			Process.Start(frmFrame.LicenseRequestFormOffline);
+			try
+			{
+				Process.Start(frmFrame.LicenseRequestFormOffline);
+			}
+			catch (System.Exception ex)
+			{
+				MessageBox.Show(ex.Message);
+			}
 		}
 
 		private void btnGenerateRacFile_Click(object sender, EventArgs e)

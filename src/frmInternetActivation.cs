@@ -71,7 +71,14 @@ namespace SoftwareActivation
         private void button1_Click(object sender, EventArgs e)
         {
             // Opens the request form with the program associated with its file type.
-            System.Diagnostics.Process.Start(frmFrame.LicenseRequestFormOffline);
+            try
+            {
+                System.Diagnostics.Process.Start(frmFrame.LicenseRequestFormOffline);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
         }
 
         private void frmInternetActivation_Load(object sender, EventArgs e)

@@ -211,7 +211,14 @@ namespace SoftwareActivation
 
         private void button1_Click(object sender, EventArgs e)
         {
-            Process.Start(frmFrame.LicenseRequestFormOffline);
+            try
+            {
+                Process.Start(frmFrame.LicenseRequestFormOffline);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
         }
 
         private void frmPhoneActivation_Load(object sender, EventArgs e)

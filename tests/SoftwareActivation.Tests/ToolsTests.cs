@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace SoftwareActivation.Tests
@@ -30,22 +31,29 @@ namespace SoftwareActivation.Tests
         }
 
         [Fact]
-        public void CheckOnlineIsTrueForAnAnsweringUrlAndFalseForAClosedPort()
+        public void CheckOnlineIsTrueForAnAnsweringUrlEachTimeAndFalseForAClosedPort()
         {
-            int port = FreePort();
+            string url = string.Format("http://localhost:{0}/", FreePort());
             using (HttpListener listener = new HttpListener())
             {
-                listener.Prefixes.Add(string.Format("http://localhost:{0}/", port));
+                listener.Prefixes.Add(url);
                 listener.Start();
-                listener.BeginGetContext(result =>
+                Task.Run(() =>
                 {
-                    HttpListenerResponse response = listener.EndGetContext(result).Response;
-                    byte[] page = System.Text.Encoding.ASCII.GetBytes("online");
-                    response.OutputStream.Write(page, 0, page.Length);
-                    response.Close();
-                }, null);
+                    for (int answered = 0; answered < 3; answered++)
+                    {
+                        HttpListenerResponse response = listener.GetContext().Response;
+                        byte[] page = System.Text.Encoding.ASCII.GetBytes("online");
+                        response.OutputStream.Write(page, 0, page.Length);
+                        response.Close();
+                    }
+                });
 
-                Assert.True(Tools.CheckOnline(string.Format("http://localhost:{0}/", port), 5000));
+                // Each check must give its connection back, or a later one waits for it and times out.
+                for (int check = 0; check < 3; check++)
+                {
+                    Assert.True(Tools.CheckOnline(url, 2000));
+                }
             }
             Assert.False(Tools.CheckOnline(string.Format("http://localhost:{0}/", FreePort()), 5000));
         }
