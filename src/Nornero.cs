@@ -51,7 +51,7 @@ namespace SoftwareActivation
         string CodeMeterActIdPhone30;
         string LifNamePhone30;
 
-        string UrlGetLicenes;
+        string UrlGetLicenses;
         string UrlSendReceipt;
 
         /// <summary>
@@ -76,7 +76,7 @@ namespace SoftwareActivation
             LifNamePhone10 = lifNamePhone10;
             CodeMeterActIdPhone30 = codeMeterActIdPhone30;
             LifNamePhone30 = lifNamePhone30;
-            UrlGetLicenes = urlGetLicenses;
+            UrlGetLicenses = urlGetLicenses;
             UrlSendReceipt = urlSendReceipt;
             GeneratePhoneLicensesCache();
         }
@@ -139,9 +139,9 @@ namespace SoftwareActivation
         /// </returns>
         public bool DoInternetActivation(string ticket, string language, out string message)
         {
-            // The document ID returned by the server is not passed on.
-            string docId;
-            return Activation.DoInternetActivation(GetNorneroCmActLicenseForFileBasedActivation(), FirmCode, ticket, language, UrlGetLicenes, out message, out docId);
+            // The new serial reported by the update is not passed on.
+            string newSerial;
+            return Activation.DoInternetActivation(GetNorneroCmActLicenseForFileBasedActivation(), FirmCode, ticket, language, UrlGetLicenses, out message, out newSerial);
         }
 
         /// <summary>
@@ -187,11 +187,11 @@ namespace SoftwareActivation
                     Serial30Cache = serial30;
 
                     //Get InstallationIds
-                    string intallationId10 = Activation.GetInstallationId(serial10);
-                    string intallationId30 = Activation.GetInstallationId(serial30);
+                    string installationId10 = Activation.GetInstallationId(serial10);
+                    string installationId30 = Activation.GetInstallationId(serial30);
 
                     //Check, if installation IDs are available
-                    if (intallationId10 == null || intallationId30 == null)
+                    if (installationId10 == null || installationId30 == null)
                     {
                         throw new Exception("Could not get InstallationId");
                     }
@@ -199,15 +199,15 @@ namespace SoftwareActivation
                     //If license not exist, set InstallationId to filler
                     if (Activation.GetCmActLicenseStatus(serial10) == Activation.CmActLicenseStatus.NotExisting)
                     {
-                        intallationId10 = "000000000000000000000000000";
+                        installationId10 = "000000000000000000000000000";
                     }
                     //If license not exist, set InstallationId to filler
                     if (Activation.GetCmActLicenseStatus(serial30) == Activation.CmActLicenseStatus.NotExisting)
                     {
-                        intallationId30 = "000000000000000000000000000";
+                        installationId30 = "000000000000000000000000000";
                     }
 
-                    PhoneAssetsCache = new NorneroPhoneAssets(serial10, intallationId10, serial30, intallationId30);
+                    PhoneAssetsCache = new NorneroPhoneAssets(serial10, installationId10, serial30, installationId30);
                     return PhoneAssetsCache;
                 }
                 catch (Exception ex)
