@@ -89,23 +89,17 @@ namespace CodeMeterActivation
 			string Query = "ticketidentification={0}&firmcode={1}&context={2}&lang={3}";
 			string requestquery;
 			string response;
-			bool failed;
-			string Context;
-			string At;
+			bool ok;
 
 			requestquery = string.Format(Query, ticket, FirmCode, CmRemoteContext, language);
 			logger.Info(string.Format("DoInternetActivation(): ticketidentification = {0} & firmcode = {1}", ticket, FirmCode));
-			failed = doWebRequest(UrlGetLicenses, requestquery, out response, out Message);
+			ok = doWebRequest(UrlGetLicenses, requestquery, out response, out Message);
 
-			// doWebRequest returns true only when a response body was read, so this branch is the
-			// success path.
-			if (failed)
+			// doWebRequest returns true only when a response body was read.
+			if (ok)
 			{
-				// everything is fine, retrieve response
-				Context = response;
-
-				// set remote update
-				if (SetRemoteUpdateBuffer(Context, out newSerial))
+				// everything is fine, set remote update from the response
+				if (SetRemoteUpdateBuffer(response, out newSerial))
 				{
 					Message = "Lizenzupdate erfolgreich!";
 					logger.Info(string.Format("DoInternetActivation(): {0}", Message));
@@ -119,8 +113,7 @@ namespace CodeMeterActivation
 				}
 			}
 
-			At = "doWebRequest() returned false";
-			logger.Error(string.Format("DoInternetActivation() failed: {0}", At));
+			logger.Error("DoInternetActivation() failed: doWebRequest() returned false");
 			return false;
 		}
 
@@ -154,23 +147,21 @@ namespace CodeMeterActivation
 			string Query = "ticketidentification={0}&firmcode={1}&context={2}&lang={3}";
 			string requestquery;
 			string response;
-			bool failed;
-			string At;
+			bool ok;
 
 			requestquery = string.Format(Query, ticket, FirmCode, CmRemoteContext, language);
 			logger.Info(string.Format("DoInternetReceipt(): ticketidentification = {0} & firmcode = {1}", ticket, FirmCode));
-			failed = doWebRequest(UrlSendReceipt, requestquery, out response, out Message);	
+			ok = doWebRequest(UrlSendReceipt, requestquery, out response, out Message);	
 
 			// A successful request is enough here. The response body is not checked or applied.
-			if (failed)
+			if (ok)
 			{
 				//quittung erfolgreich
 				Message = "Lizenzquittung erfolgreich!";
 				logger.Info(string.Format("DoInternetReceipt(): {0}", Message));
 				return true;
 			}
-			At = "doWebRequest() returned false";
-			logger.Info(string.Format("DoInternetReceipt() failed: {0}", At));
+			logger.Info("DoInternetReceipt() failed: doWebRequest() returned false");
 			return false;
 		}
 		
@@ -550,15 +541,15 @@ namespace CodeMeterActivation
 					{
 						// The ID is the major part alone when the minor part is 0. Otherwise it is
 						// "major-minor", for example major "1000" and minor 2 give "1000-2".
-						string TYPE_OF_DEMO = actsmartLicenseInfo.ProductIdMajor;
+						string productId = actsmartLicenseInfo.ProductIdMajor;
 						if (actsmartLicenseInfo.ProductIdMinor != 0)
 						{
-							TYPE_OF_DEMO = string.Format("{0}-{1}", 
+							productId = string.Format("{0}-{1}", 
 								actsmartLicenseInfo.ProductIdMajor, 
 								actsmartLicenseInfo.ProductIdMinor);
 						}
 
-						if ((TYPE_OF_DEMO == CodeMeterActId) &
+						if ((productId == CodeMeterActId) &
 							(actsmartLicenseInfo.FirmCode == FirmCode))
 						{
 							// SortedList.Add throws if the same mask-serial pair occurs twice.
