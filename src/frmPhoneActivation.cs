@@ -12,8 +12,8 @@ namespace SoftwareActivation
         private System.Windows.Forms.Label lblDescriptionLicenseFile;
         private System.Windows.Forms.Label label1;
         public System.Windows.Forms.TextBox edActivationCode;
-        private System.Windows.Forms.Label lblActiavtionCode;
-        private System.Windows.Forms.TextBox edInstallatonID;
+        private System.Windows.Forms.Label lblActivationCode;
+        private System.Windows.Forms.TextBox edInstallationId;
         private System.Windows.Forms.Label lblInstallationId;
         private System.Windows.Forms.Button btnLicenseRequest;
         private System.Windows.Forms.Button button1;
@@ -42,8 +42,8 @@ namespace SoftwareActivation
             this.lblDescriptionLicenseFile = new System.Windows.Forms.Label();
             this.label1 = new System.Windows.Forms.Label();
             this.edActivationCode = new System.Windows.Forms.TextBox();
-            this.lblActiavtionCode = new System.Windows.Forms.Label();
-            this.edInstallatonID = new System.Windows.Forms.TextBox();
+            this.lblActivationCode = new System.Windows.Forms.Label();
+            this.edInstallationId = new System.Windows.Forms.TextBox();
             this.lblInstallationId = new System.Windows.Forms.Label();
             this.btnLicenseRequest = new System.Windows.Forms.Button();
             this.button1 = new System.Windows.Forms.Button();
@@ -57,8 +57,8 @@ namespace SoftwareActivation
             this.pnlMain.Controls.Add(this.btnLicenseRequest);
             this.pnlMain.Controls.Add(this.label1);
             this.pnlMain.Controls.Add(this.edActivationCode);
-            this.pnlMain.Controls.Add(this.lblActiavtionCode);
-            this.pnlMain.Controls.Add(this.edInstallatonID);
+            this.pnlMain.Controls.Add(this.lblActivationCode);
+            this.pnlMain.Controls.Add(this.edInstallationId);
             this.pnlMain.Controls.Add(this.lblInstallationId);
             this.pnlMain.Controls.Add(this.lblDescriptionLicenseFile);
             // 
@@ -89,16 +89,16 @@ namespace SoftwareActivation
             resources.ApplyResources(this.edActivationCode, "edActivationCode");
             this.edActivationCode.Name = "edActivationCode";
             // 
-            // lblActiavtionCode
+            // lblActivationCode
             // 
-            resources.ApplyResources(this.lblActiavtionCode, "lblActiavtionCode");
-            this.lblActiavtionCode.Name = "lblActiavtionCode";
+            resources.ApplyResources(this.lblActivationCode, "lblActivationCode");
+            this.lblActivationCode.Name = "lblActivationCode";
             // 
-            // edInstallatonID
+            // edInstallationId
             // 
-            resources.ApplyResources(this.edInstallatonID, "edInstallatonID");
-            this.edInstallatonID.Name = "edInstallatonID";
-            this.edInstallatonID.ReadOnly = true;
+            resources.ApplyResources(this.edInstallationId, "edInstallationId");
+            this.edInstallationId.Name = "edInstallationId";
+            this.edInstallationId.ReadOnly = true;
             // 
             // lblInstallationId
             // 
@@ -206,7 +206,7 @@ namespace SoftwareActivation
             }
             // Both installation IDs are shown in groups of five and joined by "-", Phone10 first,
             // matching the order the code is tried in.
-            this.edInstallatonID.Text = this.EnhanceReadability(this.PhoneAssets.Phone10.InstallationId, " ", 5) + "-" + EnhanceReadability(this.PhoneAssets.Phone30.InstallationId, " ", 5);
+            this.edInstallationId.Text = this.EnhanceReadability(this.PhoneAssets.Phone10.InstallationId, " ", 5) + "-" + EnhanceReadability(this.PhoneAssets.Phone30.InstallationId, " ", 5);
         }
 
         private void button1_Click(object sender, EventArgs e)
