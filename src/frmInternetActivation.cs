@@ -18,7 +18,7 @@ namespace SoftwareActivation
         public TextBox edTicket5;
         public TextBox edTicket1;
         private Label label1;
-        private Button button1;
+        private Button btnLicenseRequest;
         private Label label3;
 
         public frmInternetActivation()
@@ -28,7 +28,7 @@ namespace SoftwareActivation
             // The phone activation hint and button follow the PhoneActivationAvailable setting,
             // which frmFrame reads before the pages are created.
             label1.Visible = frmFrame.phoneActivationAvailable;
-            button1.Visible = frmFrame.phoneActivationAvailable;
+            btnLicenseRequest.Visible = frmFrame.phoneActivationAvailable;
         }
 
         /// <summary>
@@ -68,7 +68,7 @@ namespace SoftwareActivation
             frmFrame.Activating.doInternetActivation(ticket);
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void btnLicenseRequest_Click(object sender, EventArgs e)
         {
             // Opens the request form with the program associated with its file type.
             try
@@ -109,7 +109,7 @@ namespace SoftwareActivation
             this.edTicket5 = new TextBox();
             this.edTicket1 = new TextBox();
             this.label1 = new Label();
-            this.button1 = new Button();
+            this.btnLicenseRequest = new Button();
             this.label3 = new Label();
             this.pnlMain.SuspendLayout();
             this.SuspendLayout();
@@ -118,7 +118,7 @@ namespace SoftwareActivation
             // 
             resources.ApplyResources(this.pnlMain, "pnlMain");
             this.pnlMain.Controls.Add(this.label3);
-            this.pnlMain.Controls.Add(this.button1);
+            this.pnlMain.Controls.Add(this.btnLicenseRequest);
             this.pnlMain.Controls.Add(this.label1);
             this.pnlMain.Controls.Add(this.label11);
             this.pnlMain.Controls.Add(this.label10);
@@ -200,12 +200,12 @@ namespace SoftwareActivation
             resources.ApplyResources(this.label1, "label1");
             this.label1.Name = "label1";
             // 
-            // button1
+            // btnLicenseRequest
             // 
-            resources.ApplyResources(this.button1, "button1");
-            this.button1.Name = "button1";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new EventHandler(this.button1_Click);
+            resources.ApplyResources(this.btnLicenseRequest, "btnLicenseRequest");
+            this.btnLicenseRequest.Name = "btnLicenseRequest";
+            this.btnLicenseRequest.UseVisualStyleBackColor = true;
+            this.btnLicenseRequest.Click += new EventHandler(this.btnLicenseRequest_Click);
             // 
             // label3
             // 

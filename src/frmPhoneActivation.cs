@@ -15,8 +15,8 @@ namespace SoftwareActivation
         private System.Windows.Forms.Label lblActivationCode;
         private System.Windows.Forms.TextBox edInstallationId;
         private System.Windows.Forms.Label lblInstallationId;
+        private System.Windows.Forms.Button btnActivate;
         private System.Windows.Forms.Button btnLicenseRequest;
-        private System.Windows.Forms.Button button1;
         public Nornero.NorneroPhoneAssets PhoneAssets;
 
         /// <summary>
@@ -45,16 +45,16 @@ namespace SoftwareActivation
             this.lblActivationCode = new System.Windows.Forms.Label();
             this.edInstallationId = new System.Windows.Forms.TextBox();
             this.lblInstallationId = new System.Windows.Forms.Label();
+            this.btnActivate = new System.Windows.Forms.Button();
             this.btnLicenseRequest = new System.Windows.Forms.Button();
-            this.button1 = new System.Windows.Forms.Button();
             this.pnlMain.SuspendLayout();
             this.SuspendLayout();
             // 
             // pnlMain
             // 
             resources.ApplyResources(this.pnlMain, "pnlMain");
-            this.pnlMain.Controls.Add(this.button1);
             this.pnlMain.Controls.Add(this.btnLicenseRequest);
+            this.pnlMain.Controls.Add(this.btnActivate);
             this.pnlMain.Controls.Add(this.label1);
             this.pnlMain.Controls.Add(this.edActivationCode);
             this.pnlMain.Controls.Add(this.lblActivationCode);
@@ -105,19 +105,19 @@ namespace SoftwareActivation
             resources.ApplyResources(this.lblInstallationId, "lblInstallationId");
             this.lblInstallationId.Name = "lblInstallationId";
             // 
+            // btnActivate
+            // 
+            resources.ApplyResources(this.btnActivate, "btnActivate");
+            this.btnActivate.Name = "btnActivate";
+            this.btnActivate.UseVisualStyleBackColor = true;
+            this.btnActivate.Click += new System.EventHandler(this.btnActivate_Click);
+            // 
             // btnLicenseRequest
             // 
             resources.ApplyResources(this.btnLicenseRequest, "btnLicenseRequest");
             this.btnLicenseRequest.Name = "btnLicenseRequest";
             this.btnLicenseRequest.UseVisualStyleBackColor = true;
             this.btnLicenseRequest.Click += new System.EventHandler(this.btnLicenseRequest_Click);
-            // 
-            // button1
-            // 
-            resources.ApplyResources(this.button1, "button1");
-            this.button1.Name = "button1";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new System.EventHandler(this.button1_Click);
             // 
             // frmPhoneActivation
             // 
@@ -157,7 +157,7 @@ namespace SoftwareActivation
             return tmp;
         }
 
-        private void btnLicenseRequest_Click(object sender, EventArgs e)
+        private void btnActivate_Click(object sender, EventArgs e)
         {
             if (this.PhoneAssets != null)
             {
@@ -209,7 +209,7 @@ namespace SoftwareActivation
             this.edInstallationId.Text = this.EnhanceReadability(this.PhoneAssets.Phone10.InstallationId, " ", 5) + "-" + EnhanceReadability(this.PhoneAssets.Phone30.InstallationId, " ", 5);
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void btnLicenseRequest_Click(object sender, EventArgs e)
         {
             try
             {
