@@ -141,7 +141,6 @@ namespace SoftwareActivation
             Welcome = new frmWelcome();
             ChooseActivationMethod = new frmChooseActivationMethod();
             InternetActivation = new frmInternetActivation();
-            InternetActivation = new frmInternetActivation();
             Activating = new frmActivating();
             Advertisement = new frmAdvertisement();
             PhoneActivation = new frmPhoneActivation();
