@@ -131,11 +131,11 @@ namespace SoftwareActivation
                 this.edOutline.AppendText(NorneroStrings.InternetReceiptSuccess + "\n");
                 this.Update();
             }
-            catch (Exception ex1)
+            catch (Exception ex)
             {
                 // An exception is a failure too: its message is shown and all buttons are
                 // re-enabled, including Back, so the user can go back and retry.
-                MessageBox.Show(ex1.Message);
+                MessageBox.Show(ex.Message);
                 this.EnableAllButtons(true);
                 this.Cursor = originalCursor;
                 return;
